@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using AI.Models;
+using Models;
 
 namespace AI {
 	/// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AI.Models;
+using Models;
 
 namespace AI {
 	public class DefenseMinister : Agent {

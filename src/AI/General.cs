@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using AI.Models;
+using Models;
 
 
 namespace AI {
@@ -74,7 +74,7 @@ namespace AI {
 				if (((int)superWeaponToUse) > 0 && superWeaponToUse != SuperWeaponTypes.IRONDOME
 					&& rnd.NextDouble() < AISettings.AI_USE_SUPERWEAPON_PROBABILITY) {
 					((Subcommandante)superior).RequestSuperWeapon(enemy.Position, enemy, alliance);
-					if (superWeaponToUse == SuperWeaponTypes.NONE) {
+					if (superWeaponToUse == SuperWeaponTypes.STEALTHBOMBER) {
 						decisionMap.ReportDraw(DecisionMap.DrawType.StealthUse, DME.Alliance, enemy.Alliance);
 					} else if (superWeaponToUse == SuperWeaponTypes.TSAR) {
 						// A Tsar use is reported ten times, so it counts ten times as heavily in

@@ -1,0 +1,9 @@
+namespace AI {
+	public enum SuperWeaponTypes {
+		NONE = 0,
+		TSAR,
+		STEALTHBOMBER,
+		COBALT,
+		IRONDOME
+	}
+}

@@ -1,0 +1,7 @@
+namespace Models
+{
+	public interface IGameModel
+	{
+		IMenuSwitcherRelay GetMenuSwitcherRelay();
+	}
+}

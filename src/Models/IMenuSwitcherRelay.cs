@@ -1,0 +1,7 @@
+namespace Models
+{
+	public interface IMenuSwitcherRelay
+	{
+		void RegisterSender(IMenuSwitcherRelaySender sender);
+	}
+}

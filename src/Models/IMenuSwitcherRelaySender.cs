@@ -1,0 +1,9 @@
+using System;
+
+namespace Models
+{
+	public interface IMenuSwitcherRelaySender
+	{
+		event EventHandler<MenuSwitcherRelayArgs> MenuSwitcherRelayEvent;
+	}
+}
