@@ -29,9 +29,7 @@ namespace AI {
 		/// flies to it from this alliance's nation nearest the target.
 		/// </summary>
 		public void UseSuperWeapon(Vector3 target, NationModel enemy) {
-			if (!IsReady(alliance.GetTechTree().SuperWeapon.WeaponType))
-				return;
-			switch (alliance.GetTechTree().SuperWeapon.WeaponType) {
+			switch (ReadySuperWeapon) {
 			case SuperWeaponTypes.TSAR:
 				for (int hits = enemy.Health; hits > 0; hits--)
 					enemy.ReceiveDamage();
@@ -51,7 +49,7 @@ namespace AI {
 		/// The Iron Dome keeps weapons landing on the alliance from doing damage for IRONDOME_DURATION.
 		/// </summary>
 		public void UseDefensiveSuperWeapon() {
-			if (IsReady(SuperWeaponTypes.IRONDOME))
+			if (ReadySuperWeapon == SuperWeaponTypes.IRONDOME)
 				ironDomeUntil = Time.time + AISettings.IRONDOME_DURATION;
 		}
 		
@@ -61,9 +59,14 @@ namespace AI {
 			alliance.GetTechTree().SetSuperWeaponState(alliance.GetTechTree().SuperWeapon.WeaponType, TechTreeSuperWeapon.WeaponStates.NotResearched);
 		}
 		
-		private bool IsReady(SuperWeaponTypes type) {
-			TechTreeSuperWeapon superWeapon = alliance.GetTechTree().SuperWeapon;
-			return superWeapon.WeaponType == type && superWeapon.WeaponState == TechTreeSuperWeapon.WeaponStates.CanUse;
+		/// <summary>
+		/// The superweapon that can be used now, or NONE.
+		/// </summary>
+		private SuperWeaponTypes ReadySuperWeapon {
+			get {
+				TechTreeSuperWeapon superWeapon = alliance.GetTechTree().SuperWeapon;
+				return superWeapon.WeaponState == TechTreeSuperWeapon.WeaponStates.CanUse ? superWeapon.WeaponType : SuperWeaponTypes.NONE;
+			}
 		}
 	}
 }
