@@ -21,11 +21,14 @@ public static class Program
 		Nation("Moscow", UsedAlliances.AllianceName.Russia, 100, 20);
 		Nation("Siberia", UsedAlliances.AllianceName.Russia, 120, 40);
 		Nation("Ukraine", UsedAlliances.AllianceName.NOTSET, 90, 5);
+		Nation("Beijing", UsedAlliances.AllianceName.China, 135, 0);
+		Nation("Mongolia", UsedAlliances.AllianceName.NOTSET, 130, 25);
 		Neighbors("Washington", "Canada", "Texas");
 		Neighbors("Texas", "Mexico");
 		Neighbors("Paris", "Spain", "Berlin");
 		Neighbors("Berlin", "Ukraine");
 		Neighbors("Moscow", "Ukraine", "Siberia");
+		Neighbors("Mongolia", "Beijing", "Siberia");
 
 		new GameObject("Shell").AddComponent<Shell>();
 

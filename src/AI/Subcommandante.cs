@@ -118,6 +118,7 @@ namespace AI {
 				foreach (NationView nv in n.AllNeighbors) {
 					NationModel target = nv.GetModel();
 					if ((target.Alliance == null && target.CurrentState == NationState.States.idle) || target.WasDestroyed) {
+						UnityEngine.Debug.Log(alliance.Name + ": Expand from " + n.NationName + " to " + target.NationName);
 						n.ExpandTo(this, target);
 						return;
 					}
@@ -144,7 +145,9 @@ namespace AI {
 				OnCurrentActFailed();
 				return;
 			}
-			nation.Research(this, branches[rnd.Next(branches.Count)]);
+			TechTree.Branches branch = branches[rnd.Next(branches.Count)];
+			UnityEngine.Debug.Log(alliance.Name + ": Research " + branch + " in " + nation.NationName);
+			nation.Research(this, branch);
 		}
 	}
 }

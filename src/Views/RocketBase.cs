@@ -13,6 +13,11 @@ public class RocketBase : MonoBehaviour
 	public void FireInterceptRocket(GameObject target, bool upgraded)
 	{
 		float flightTime = AISettings.ROCKET_FLY_TIME / (upgraded ? 4f : 2f);
-		Shell.Instance.CallDelayed(() => Destroy(target), flightTime);
+		Shell.Instance.CallDelayed(() =>
+		{
+			if(target)
+				Debug.Log(target.name + " intercepted");
+			Destroy(target);
+		}, flightTime);
 	}
 }

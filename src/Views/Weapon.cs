@@ -52,6 +52,7 @@ public class Weapon : MonoBehaviour
 		weapon.firingNation = firingNation;
 		weapon.targetNation = targetNation;
 		weapon.flightTime = upgraded ? AISettings.ROCKET_FLY_TIME / 2 : AISettings.ROCKET_FLY_TIME;
+		Debug.Log(weaponObject.name + " launched");
 		return weapon;
 	}
 	
@@ -64,6 +65,7 @@ public class Weapon : MonoBehaviour
 		
 		if(targetNation.Alliance == null || !targetNation.Alliance.SuperWeaponManager.IronDomeActive)
 			targetNation.ReceiveDamage();
+		Debug.Log(gameObject.name + " landed: " + targetNation.NationName + " " + targetNation.CurrentState + ", health " + targetNation.Health);
 		Destroy(gameObject);
 	}
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using AI;
 using Models;
 using Xunit;
@@ -144,6 +145,21 @@ public class AgentTests
 		Assert.Null(victim.firstStrikeAttackingAlliance);
 		general.CounterStrikeExec();
 		Assert.Equal(3, Match.Rockets().Length);
+	}
+
+	[Fact]
+	public void TheStartJoinsTheNationsAndOnlyComputerAlliancesActOnTheirIntervals()
+	{
+		var log = Match.Log();
+		var n = new Match().Nation("Lima", Brasil, 0).Nation("Quito", NOTSET, 10).Nation("Bogota", USA, 30).Link(0, 1).Start(USA);
+		Assert.Equal(new[] {active, idle, active}, n.Select(x => x.CurrentState));
+		Assert.Null(n[1].Alliance);
+		Assert.NotSame(n[0].Alliance, n[2].Alliance);
+		Match.Run(0.8f);
+		Assert.DoesNotContain("Brasil: ", log.ToString());
+		Match.Run(60);
+		Assert.True(Regex.Matches(log.ToString(), "Brasil: ").Count > 1);
+		Assert.DoesNotContain("USA: ", log.ToString());
 	}
 
 	[Fact]
