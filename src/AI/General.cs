@@ -99,10 +99,12 @@ namespace AI {
 							if (distance > Mathf.Pow(AISettings.REACH_ICBM, 2.0f)) {
 								continue;
 							}
-							if (distance > Mathf.Pow(AISettings.REACH_IRBM, 2.0f) && n.HasWeaponOfType(Weapon.WeaponType.ICBM)) {
-								n.RequestRocketLaunch(this, enemy.Position, enemy);
-								decisionMap.ReportDraw(DecisionMap.DrawType.Attack, DME.Alliance, enemy.Alliance);
-								return;
+							if (distance > Mathf.Pow(AISettings.REACH_IRBM, 2.0f)) {
+								if (n.HasWeaponOfType(Weapon.WeaponType.ICBM)) {
+									n.RequestRocketLaunch(this, enemy.Position, enemy);
+									decisionMap.ReportDraw(DecisionMap.DrawType.Attack, DME.Alliance, enemy.Alliance);
+									return;
+								}
 							} else if (distance > Mathf.Pow(AISettings.REACH_CRUISE, 2.0f)) {
 								if ( n.HasWeaponOfType(Weapon.WeaponType.IRBM ) ||
 									 n.HasWeaponOfType(Weapon.WeaponType.ICBM) ) {
@@ -110,8 +112,7 @@ namespace AI {
 									decisionMap.ReportDraw(DecisionMap.DrawType.Attack, DME.Alliance, enemy.Alliance);
 									return;
 								}
-							}
-							if ( n.HasWeaponOfType(Weapon.WeaponType.Cruise ) ||
+							} else if ( n.HasWeaponOfType(Weapon.WeaponType.Cruise ) ||
 								n.HasWeaponOfType(Weapon.WeaponType.IRBM) ||
 								n.HasWeaponOfType(Weapon.WeaponType.ICBM) ) {
 								n.RequestRocketLaunch(this, enemy.Position, enemy);
@@ -195,6 +196,8 @@ namespace AI {
 							rocketMap.RemoveRocket((NRocket) attacking_rocket);
 						}
 						decisionMap.ReportDraw(DecisionMap.DrawType.Defend, DME.Alliance);
+					} else {
+						OnCurrentActFailed();
 					}
 				} else {
 					if (rnd.NextDouble() < 0.5f) {

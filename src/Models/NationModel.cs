@@ -216,7 +216,8 @@ namespace Models
 		
 		/// <summary>
 		/// Damage is ignored once the nation is destroyed. Health at or below zero ends research,
-		/// rings, expander and progress before the alliance loses the nation.
+		/// rings, expander and progress before the alliance loses the nation; under cobalt it loses
+		/// it only when the effect ends.
 		/// </summary>
 		public void ReceiveDamage ()
 		{
@@ -230,7 +231,7 @@ namespace Models
 					view.StartCobaltCoroutineKiller();
 					
 					// During cobalt the destroyed state is stored instead of set, so the cobalt
-					// look stays until OnCobaltHitDone applies the stored state.
+					// look stays until OnCobaltHitDone applies the stored state and reports the loss.
 					if(CurrentState != NationState.States.cobalt)
 						CurrentState = NationState.States.destroyed;
 					else
@@ -247,7 +248,7 @@ namespace Models
 						
 					UpdateMaterials();
 					
-					if(Alliance != null)
+					if(Alliance != null && CurrentState != NationState.States.cobalt)
 						Alliance.LooseNation(this);
 				}
 				
@@ -258,7 +259,7 @@ namespace Models
 
 		/// <summary>
 		/// The current state is saved only on the first hit, so a repeated hit cannot save cobalt
-		/// as the state to return to.
+		/// as the state to return to. An expansion the hit stops is saved as active.
 		/// </summary>
 		public void CobaltHit()
 		{
@@ -267,7 +268,7 @@ namespace Models
 			DestroyExpander();
 			
 			if(CurrentState != NationState.States.cobalt)
-				cobaltStateMemory = CurrentState;
+				cobaltStateMemory = CurrentState == NationState.States.aquiring ? NationState.States.active : CurrentState;
 			
 			CurrentState = NationState.States.cobalt;
 			
@@ -616,7 +617,7 @@ namespace Models
 		
 		/// <summary>
 		/// Busy states end as active with an alliance and as idle without one. Destroyed and cobalt
-		/// are left as they are.
+		/// are left as they are; under cobalt the state to return to ends the same way.
 		/// </summary>
 		private void CleanUpAction()
 		{
@@ -627,6 +628,8 @@ namespace Models
 				else
 					CurrentState = NationState.States.idle;
 			}
+			else if(CurrentState == NationState.States.cobalt && cobaltStateMemory != NationState.States.destroyed)
+				cobaltStateMemory = Alliance != null ? NationState.States.active : NationState.States.idle;
 			
 			view.DeactivateProgressBar();
 			view.UpdateWeaponBar();

@@ -82,8 +82,9 @@ public class AgentTests
 	public void AttackFiresAtTheEnemyFromANationInReach()
 	{
 		var log = Match.Log();
-		var n = new Match().Nation("Oslo", Brasil, 0, 0, 0, 1).Nation("Minsk", Kazakhstan, 60, 0, 0, 0).Start(Brasil);
+		var n = new Match().Nation("Oslo", Brasil, 0, 0, 0, 1).Nation("Minsk", Kazakhstan, 60, 0, 0, 0).Nation("Bergen", Brasil, -1, 0, 1, 0).Start(Brasil);
 		Match.Build(Weapon.WeaponType.ICBM, n[0]);
+		Match.Build(Weapon.WeaponType.IRBM, n[2]);
 		Subcommandante subcommandante = new Subcommandante(n[0].Alliance);
 		General general = new General(subcommandante);
 		Order(general, AI.Order.OrderType.Attack);

@@ -110,14 +110,20 @@ public class NationTests
 	[Fact]
 	public void CobaltEndsInTheStateTheNationHadOrDestroyed()
 	{
-		var match = new Match().Nation("Miami", USA, 0).Nation("Tampa", USA, 10).Nation("Nassau", NOTSET, 20).Link(1, 2);
+		var match = new Match().Nation("Miami", USA, 0).Nation("Tampa", USA, 10).Nation("Nassau", NOTSET, 20).Nation("Orlando", USA, 15).Link(1, 2).Link(3, 2);
 		var n = match.Start(USA);
 		n[0].CobaltHit();
+		n[1].BuildRocket(null, Weapon.WeaponType.Cruise);
+		n[1].CobaltHit();
+		n[3].ExpandTo(null, n[2]);
+		n[3].CobaltHit();
 		Assert.Equal(cobalt, n[0].CurrentState);
 		Assert.Same(GraphicsManager.Instance.OverlayCobalt, match.View(0).overlayMaterial);
 		Match.Run(AISettings.COBALT_DURATION + 0.1f);
 		Assert.Equal(active, n[0].CurrentState);
 		Assert.Null(match.View(0).overlayMaterial);
+		Assert.Equal(active, n[1].CurrentState);
+		Assert.Equal(active, n[3].CurrentState);
 
 		n[1].ExpandTo(null, n[2]);
 		n[1].CobaltHit();
@@ -125,6 +131,7 @@ public class NationTests
 		Assert.Equal(idle, n[2].CurrentState);
 		for (int i = 0; i < 6; i++)
 			n[1].ReceiveDamage();
+		Assert.Contains(n[1], n[0].Alliance.Nations);
 		Match.Run(0.2f);
 		Assert.Equal(destroyed, n[1].CurrentState);
 		Assert.DoesNotContain(n[1], n[0].Alliance.Nations);
