@@ -152,8 +152,9 @@ public class AgentTests
 	public void TheStartJoinsTheNationsAndOnlyComputerAlliancesActOnTheirIntervals()
 	{
 		var log = Match.Log();
-		var n = new Match().Nation("Lima", Brasil, 0).Nation("Quito", NOTSET, 10).Nation("Bogota", USA, 30).Link(0, 1).Start(USA);
-		Assert.Equal(new[] {active, idle, active}, n.Select(x => x.CurrentState));
+		// Two Brasil nations, so that a superweapon research (two minutes) leaves one free to act.
+		var n = new Match().Nation("Lima", Brasil, 0).Nation("Quito", NOTSET, 10).Nation("Bogota", USA, 30).Nation("Cusco", Brasil, -10).Link(0, 1).Start(USA);
+		Assert.Equal(new[] {active, idle, active, active}, n.Select(x => x.CurrentState));
 		Assert.Null(n[1].Alliance);
 		Assert.NotSame(n[0].Alliance, n[2].Alliance);
 		Match.Run(0.8f);
