@@ -72,7 +72,7 @@ namespace AI {
 			if (target != null ) {
 				// A superweapon that has become buildable takes priority over rockets a quarter of
 				// the time; the pending type is cleared once the build is requested.
-				if (((int) superWeaponToBuild) > 0 && rnd.NextDouble() < AISettings.AI_USE_SUPERWEAPON_PROBABILITY) {
+				if (superWeaponToBuild != SuperWeaponTypes.NONE && rnd.NextDouble() < AISettings.AI_USE_SUPERWEAPON_PROBABILITY) {
 					DME.Alliance.SuperWeaponManager.BuildSuperWeapon();
 					superWeaponToBuild = SuperWeaponTypes.NONE;
 				} else  if (DME.NumRocketsOfType[0] < Mathf.Floor(DME.NumNations * AISettings.CRUISE_TO_NATION_FACTOR)) {

@@ -71,7 +71,7 @@ namespace AI {
 			if (enemy != null) {
 				// A quarter of the time an attack uses the ready offensive superweapon instead of
 				// a rocket; Iron Dome is left for defense.
-				if (((int)superWeaponToUse) > 0 && superWeaponToUse != SuperWeaponTypes.IRONDOME
+				if (superWeaponToUse != SuperWeaponTypes.NONE && superWeaponToUse != SuperWeaponTypes.IRONDOME
 					&& rnd.NextDouble() < AISettings.AI_USE_SUPERWEAPON_PROBABILITY) {
 					((Subcommandante)superior).RequestSuperWeapon(enemy.Position, enemy, alliance);
 					if (superWeaponToUse == SuperWeaponTypes.STEALTHBOMBER) {
@@ -246,7 +246,7 @@ namespace AI {
 			if (attackingAlliance != null) {
 				// If the attacker has fewer than a fifth as many nations as this alliance (for
 				// example 1 against 6), a normal attack is made instead of a full counter-strike.
-				if( ( (float) attackingAlliance.Nations.Count / (float) DME.Alliance.Nations.Count ) < AISettings.AI_COUNTERSTRIKE_NUM_NATIONS_TRIGGER) {
+				if( ( (float) attackingAlliance.Nations.Count / DME.Alliance.Nations.Count ) < AISettings.AI_COUNTERSTRIKE_NUM_NATIONS_TRIGGER) {
 					currentOrder = new Order(Order.OrderType.Attack, Order.OrderPrio.High);
 					currentOrder.FocusOn = attackingAlliance;
 					Attack();
@@ -254,9 +254,7 @@ namespace AI {
 					List<NationModel> attackedNations = attackingAlliance.Nations;
 					attackedNations.Shuffle();
 					if (attackedNations.Count > 0 ) {
-						NationModel enemy = null;
-						
-						enemy = (from NationModel n in attackedNations where n.Alliance == attackingAlliance select n).FirstOrDefault();
+						NationModel enemy = (from n in attackedNations where n.Alliance == attackingAlliance select n).FirstOrDefault();
 						if (enemy == null) {
 							enemy =  attackedNations.First();
 						}

@@ -51,7 +51,7 @@ namespace Models
 		{
 			this.view = (INationView)view; 
 			viewTransform = this.view.GetGameObjectTransform();
-			graphicsManager = (view as INationView).GetGraphicsManager();
+			graphicsManager = this.view.GetGraphicsManager();
 		}
 		
 		/// <summary>
