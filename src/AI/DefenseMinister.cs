@@ -75,7 +75,7 @@ namespace AI {
 				if (superWeaponToBuild != SuperWeaponTypes.NONE && rnd.NextDouble() < AISettings.AI_USE_SUPERWEAPON_PROBABILITY) {
 					DME.Alliance.SuperWeaponManager.BuildSuperWeapon();
 					superWeaponToBuild = SuperWeaponTypes.NONE;
-				} else  if (DME.NumRocketsOfType[0] < Mathf.Floor(DME.NumNations * AISettings.CRUISE_TO_NATION_FACTOR)) {
+				} else  if (DME.NumRocketsOfType[(int)Weapon.WeaponType.Cruise] < Mathf.Floor(DME.NumNations * AISettings.CRUISE_TO_NATION_FACTOR)) {
 					if (target.NumWeaponsOfType(Weapon.WeaponType.Cruise) == 0) {
 						target.BuildRocket(this, Weapon.WeaponType.Cruise);
 						decisionMap.ReportDraw(DecisionMap.DrawType.BuildRocket, DME.Alliance);

@@ -658,17 +658,17 @@ namespace Models
 			Weapon.WeaponType weaponTypeToLaunch = Weapon.WeaponType.NONE;
 			float range = (target-view.GetGameObjectTransform().position).magnitude;
 			
-			if(range>76f)
+			if(range>AISettings.REACH_ICBM)
 			{
 				if(Alliance.GetTechTree().Icbmupgrade && arsenal.HasWeaponOfType(Weapon.WeaponType.ICBM) && range < 98f)
 					weaponTypeToLaunch = Weapon.WeaponType.ICBM;
 			}
-			else if(range>52f)
+			else if(range>AISettings.REACH_IRBM)
 			{
 				if(arsenal.HasWeaponOfType(Weapon.WeaponType.ICBM))
 					weaponTypeToLaunch = Weapon.WeaponType.ICBM;
 			}
-			else if(range>35f)
+			else if(range>AISettings.REACH_CRUISE)
 			{
 				if(arsenal.HasWeaponOfType(Weapon.WeaponType.IRBM))
 					weaponTypeToLaunch = Weapon.WeaponType.IRBM;
@@ -697,7 +697,7 @@ namespace Models
 				_numAttacksOverall++;
 				
 				CurrentState = NationState.States.cooldown;
-				view.WaitAfterLaunch(agent, 30f);
+				view.WaitAfterLaunch(agent, AISettings.WAIT_AFTER_LAUNCH_TIME);
 			}
 			else if (agent != null)
 			{
@@ -731,7 +731,7 @@ namespace Models
 				arsenal.RemoveWeapon(Weapon.WeaponType.Cruise);
 				
 				CurrentState = NationState.States.cooldown;
-				view.WaitAfterLaunch(agent, 30f);
+				view.WaitAfterLaunch(agent, AISettings.WAIT_AFTER_LAUNCH_TIME);
 			}
 			else if(agent != null)
 			{
